@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no fields or logic of its own.
+/// </summary>
+public class Survivors : MonoBehaviour
+{
+    public Survivors()
+    {
+
+    }
+}
