@@ -24,7 +24,7 @@ public class BruisesGame : MonoBehaviour
 
     public int neededPoints;
     private int basePoints = 11;
-    private float amt;
+    private int amt;
     
     private float markForOneItem;
     private float markForTwoItem;

@@ -260,12 +260,12 @@ public class GameManager : MonoBehaviour
         // MainMenuRoutine switches it to unscaled time so it can fade while paused.
         director.blackFader.director.timeUpdateMode = DirectorUpdateMode.GameTime;
 
-        // Binding overrides are kept as JSON under "rebind" and applied to the actions before
-        // play, so remapped controls carry over between sessions.
-        if (PlayerPrefs.HasKey("rebind"))
+        // Binding overrides are kept as JSON under "rebinds" (RebindSaveLoad's key) and applied to
+        // the actions before play, so remapped controls carry over between sessions.
+        if (PlayerPrefs.HasKey("rebinds"))
         {
             Debug.Log("Rebinding!");
-            string rebinds = PlayerPrefs.GetString("rebind");
+            string rebinds = PlayerPrefs.GetString("rebinds");
             playerInput.actions.LoadBindingOverridesFromJson(rebinds);
             Debug.Log("THESE ARE THE REBINDS: " + rebinds);
         }
@@ -323,7 +323,7 @@ public class GameManager : MonoBehaviour
             bruises = 0;
             faith = 0;
             morale = 0;
-            hungerBarrett = 0;
+            hunger = 0;
             hungerBarrett = 0;
             chips = 0;
             noodles = 0;

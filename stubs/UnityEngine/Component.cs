@@ -104,8 +104,8 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>World position and angles; a child does not follow its parent's moves.</summary>
-    public class Transform : Component
+    /// <summary>World position and angles; a child does not follow its parent's moves. Enumerates its children.</summary>
+    public class Transform : Component, IEnumerable
     {
         internal List<Transform> children = new List<Transform>();
         public Vector3 position { get; set; }
@@ -121,6 +121,8 @@ namespace UnityEngine
                 newParent?.children.Add(this);
             });
         }
+
+        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         /// <summary>Moves by the translation, rotation left aside.</summary>
         public void Translate(Vector3 translation) { position += translation; }

@@ -118,19 +118,19 @@ namespace Yarn.Unity
 
         public override Value GetValue(string variableName)
         {
-            // Names match without "$". Any other name gives Value.NULL, even one held in the
-            // dictionary.
+            // Names match with the "$" prefix, as in SetValue. Any other name gives Value.NULL, even
+            // one held in the dictionary.
             switch (variableName)
             {
-                case "faith":
+                case "$faith":
                     return new Value(GameManager.Instance.faith);
-                case "bruises":
+                case "$bruises":
                     return new Value(GameManager.Instance.bruises);
-                case "hungerdel":
+                case "$hungerdel":
                     return new Value(GameManager.Instance.hunger);
-                case "hungerbar":
+                case "$hungerbar":
                     return new Value(GameManager.Instance.hungerBarrett);
-                case "moralebar":
+                case "$moralebar":
                     return new Value(GameManager.Instance.morale);
                 default:
                     break;

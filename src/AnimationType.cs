@@ -1,0 +1,7 @@
+public enum AnimationType
+{
+    Kick,
+    Crouch,
+    Punch,
+    Search
+}

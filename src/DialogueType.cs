@@ -1,0 +1,6 @@
+public enum DialogueType
+{
+    Cutscene,
+    Scavenging,
+    Slideshow
+}

@@ -1,0 +1,12 @@
+public enum GameState
+{
+    Cutscene,
+    Scavenging,
+    Slideshow,
+    Inventory,
+    BruisesGame,
+    FaithGame,
+    Pause,
+    Credits,
+    Ending
+}

@@ -1,0 +1,10 @@
+public enum ItemType
+{
+    Cheese,
+    GranolaBar,
+    Beans,
+    Chocolate,
+    Chips,
+    Noodles,
+    None
+}

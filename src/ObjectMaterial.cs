@@ -1,0 +1,8 @@
+public enum ObjectMaterial
+{
+    RawPunch,
+    Wood,
+    Rubbish,
+    Metal,
+    CarVending
+}

@@ -1,0 +1,6 @@
+public enum WhatStatDoIAdd
+{
+    Bruises,
+    Faith,
+    None
+}
