@@ -42,7 +42,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        internal bool awoken, started;
+        internal bool awoken, started, enabledNow;
 
         static readonly Dictionary<(Type, string), MethodInfo[]> cache = new Dictionary<(Type, string), MethodInfo[]>();
 
@@ -69,19 +69,24 @@ namespace UnityEngine
 
         internal void Wake()
         {
+            if (enabledNow) return;
             if (!awoken) { awoken = true; Call("Awake"); }
-            if (!destroyed && gameObject.activeInHierarchy) Call("OnEnable");
+            if (destroyed || !gameObject.activeInHierarchy) return;
+            enabledNow = true;
+            Call("OnEnable");
         }
 
         internal void Sleep()
         {
+            if (!enabledNow) return;
+            enabledNow = false;
             Call("OnDisable");
             StopAllCoroutines();
         }
 
         internal override void ResetClone()
         {
-            awoken = started = false;
+            awoken = started = enabledNow = false;
         }
 
         /// <summary>Runs the routine to its first yield at once; the engine resumes it each frame.</summary>
