@@ -28,7 +28,7 @@ namespace UnityEngine
     /// <summary>Records what it is told; host code reads the last state played, the pending triggers and the parameters.</summary>
     public class Animator : Behaviour
     {
-        public string lastPlayed;
+        public string lastPlayed { get; private set; }
         public readonly HashSet<string> triggers = new HashSet<string>();
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
