@@ -74,7 +74,6 @@ public static class MainScene
         input.actions = ScriptableObject.CreateInstance<InputActionAsset>();
         input.actions.AddAction("Interact").interaction = new HoldInteraction();
         input.actions.AddAction("Move");
-        Make<RebindSaveLoad>("Controls").actions = input.actions;
 
         var prefabs = new GameObject("Prefabs");
         prefabs.transform.SetParent(root);

@@ -19,12 +19,12 @@ public class JobTests : GameTest
     [Fact]
     public void NewGameResetsStatsAppliesRebindsAndStartsSection1()
     {
-        GameManager gm = Scene(Node("SECTION_1", "DEL: Morning."));
-        gm.playerInput.actions["Interact"].ApplyBindingOverride("<Keyboard>/f");
-        GameObject.Find("Controls").SetActive(false);
-        Engine.Reset();
+        var controls = Add<RebindSaveLoad>("Controls");
+        controls.actions = ScriptableObject.CreateInstance<InputActionAsset>();
+        controls.actions.AddAction("Interact").ApplyBindingOverride("<Keyboard>/f");
+        controls.gameObject.SetActive(false);
 
-        gm = MainScene.Build(Node("SECTION_1", "DEL: Morning."));
+        GameManager gm = MainScene.Build(Node("SECTION_1", "DEL: Morning."));
         gm.hunger = 5;
         gm.chips = 3;
         Engine.Step();
@@ -183,6 +183,8 @@ public class JobTests : GameTest
         Engine.Step();
         Assert.Equal("Look.", gm.dialogueUI.delQuipPlayer.text);
         Assert.Equal("Appear Quip", quips.delQuipAnimator.lastPlayed);
+        Interact(gm);
+        Assert.Equal("", gm.dialogueUI.barrettQuipPlayer.text);
 
         Engine.Run(2.2f);
         Assert.Equal("Yeah.", gm.dialogueUI.barrettQuipPlayer.text);

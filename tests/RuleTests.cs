@@ -72,6 +72,20 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public void StartingTheFaithGameAgainStartsTheRoundOver()
+    {
+        GameManager gm = Scene();
+        ScavengeableObject shrine = WalkTo(gm, "Shrine");
+        Interact(gm);
+        Engine.Run(2f);
+        gm.faithGameController.StartFaithGame(shrine.gameObject);
+        Engine.Run(1.5f);
+        Assert.Equal(GameState.FaithGame, gm.currentState);
+        Engine.Run(1.6f);
+        Assert.Equal(GameState.Scavenging, gm.currentState);
+    }
+
+    [Fact]
     public void SkillChecksCountObjectsAndTheLastStartsTheInventoryQuip()
     {
         GameManager gm = Scene(Node("inventory_fakeout", "DEL: Wait."), Node("inventory_transition", "DEL: Done."));
