@@ -65,7 +65,7 @@ public class FaithGame : MonoBehaviour
         FinishGame();
     }
 
-    public void Answer()
+    private void Answer()
     {
         // Each prompt is answered once; it hides until the next one shows.
         if (GameManager.Instance.currentState == GameState.FaithGame && prompt.activeSelf)

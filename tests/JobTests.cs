@@ -178,7 +178,10 @@ public class JobTests : GameTest
         gm.ChangeGameState(GameState.Scavenging);
         QuipManager quips = QuipManager.Instance;
 
-        quips.StartOverworldQuip("QUIP");
+        var starter = Add<QuipStarter>("Starter");
+        starter.node = "QUIP";
+        starter.QuipStart();
+        starter.QuipStart();
         quips.StartOverworldQuip("NEXT");
         Engine.Step();
         Assert.Equal("Look.", gm.dialogueUI.delQuipPlayer.text);
@@ -303,7 +306,8 @@ public class JobTests : GameTest
     [Fact]
     public void YarnReadsAndSetsTheStats()
     {
-        GameManager gm = Scene(Node("STATS", "<<set $faith to 3>>", "Faith {$faith} and {var(\"faith\")}", "<<setvar(\"faith/5\")>>", "DEL: Done."));
+        GameManager gm = Scene(Node("STATS", "<<set $faith to 3>>", "Faith {$faith} and {var(\"faith\")}", "<<setvar(\"faith/5\")>>", "<<resethunger>>", "DEL: Done."));
+        gm.hunger = 4;
         var storage = (Yarn.Unity.VariableStorageFA)gm.dialogueRunner.variableStorage;
         storage.defaultVariables = new[] { new Yarn.Unity.VariableStorageFA.DefaultVariable { name = "bruises", value = "2", type = Yarn.Value.Type.Number } };
 
@@ -312,6 +316,7 @@ public class JobTests : GameTest
         Interact(gm);
         Engine.Step();
         Assert.Equal(6, gm.faith);
+        Assert.Equal(0, gm.hunger);
 
         storage.ResetToDefaults();
         Assert.Equal(2, gm.bruises);
@@ -487,6 +492,12 @@ public class JobTests : GameTest
         year.AddComponent<Starter19XX>().typewriter = typer;
         year.SetActive(true);
         Assert.Equal("19XX", typer.text);
+
+        var survivors = new GameObject("Survivors");
+        survivors.SetActive(false);
+        survivors.AddComponent<SurvivorsDead>().del = truck.transform;
+        survivors.SetActive(true);
+        Assert.Equal(truck.transform.position.x, survivors.transform.position.x);
 
         var canister = Add<Canister>("Canister");
         canister.Delete();

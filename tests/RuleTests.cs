@@ -284,6 +284,29 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public void Section5TransitionPlaysOnlyFromSection4AndEndingsLoadTheirScenes()
+    {
+        GameManager gm = Scene(Node("S5", "<<checkS5 GameManager>>"));
+        PlayableDirector director = gm.director._playableDirector;
+        gm.currentSection = Sections.Section3;
+        Run(gm, "S5");
+        Assert.Equal(PlayState.Paused, director.state);
+        gm.currentSection = Sections.Section4;
+        Run(gm, "S5");
+        Assert.Same(gm.director.assets[1].asset, director.playableAsset);
+
+        gm.GoodEnding();
+        Engine.Step();
+        Assert.Equal(new[] { "GoodEnding" }, SceneManager.loadedSceneNames);
+        gm = Scene(Node("DEMO", "<<demoend GameManager>>"));
+        Time.timeScale = 0;
+        Run(gm, "DEMO");
+        Engine.Step();
+        Assert.Equal(1, Time.timeScale);
+        Assert.Equal(new[] { "DEMO END" }, SceneManager.loadedSceneNames);
+    }
+
+    [Fact]
     public void SteamRecordsNothingWhileItIsNotRunning()
     {
         GameManager gm = Scene(Node("WIN", "<<achievement ACH_SCAVENGER>>"));
