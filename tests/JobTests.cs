@@ -249,7 +249,9 @@ public class JobTests : GameTest
         var box = Add<TMP_Text>("Subtitle");
         var typer = box.gameObject.AddComponent<TextAnimatorPlayer>();
         var track = new SubtitleTrack();
-        var graph = PlayableGraph.Create();
+        var director = box.gameObject.AddComponent<PlayableDirector>();
+        director.Play(MainScene.Timeline(10));
+        PlayableGraph graph = director.playableGraph;
         Playable mixer = track.CreateTrackMixer(graph, box.gameObject, 2);
         var heavy = new SubtitleData { subtitleData = { text = "Run!", color = new Color(1, 0, 0, 1) } };
         mixer.ConnectInput(0, heavy.CreatePlayable(graph, box.gameObject), 0.75f);

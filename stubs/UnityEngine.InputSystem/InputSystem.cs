@@ -80,9 +80,9 @@ namespace UnityEngine.InputSystem
         object currentValue;
         internal string overridePath;
 
-        public InputAction(string name) { this.name = name; }
+        internal InputAction(string name) { this.name = name; }
 
-        public string name { get; }
+        internal string name { get; }
 
         public event Action<CallbackContext> started;
         public event Action<CallbackContext> performed;

@@ -42,11 +42,11 @@ namespace UnityEngine.Playables
 
         internal PlayableGraph(PlayableGraphData data) { this.data = data; }
 
-        /// <summary>Host: a new, empty, valid graph (to build a track mixer and its clips by hand).</summary>
-        public static PlayableGraph Create() => new PlayableGraph(new PlayableGraphData());
+        /// <summary>A new, empty, valid graph.</summary>
+        internal static PlayableGraph Create() => new PlayableGraph(new PlayableGraphData());
 
-        /// <summary>Host: false for a default graph and for one that was destroyed (a director's Stop).</summary>
-        public bool IsValid() => data != null && !data.destroyed;
+        /// <summary>False for a default graph and for one that was destroyed (a director's Stop).</summary>
+        internal bool IsValid() => data != null && !data.destroyed;
 
         /// <summary>The index-th playable, in creation order, whose output is not connected to another.</summary>
         public Playable GetRootPlayable(int index)
