@@ -50,7 +50,11 @@ namespace UnityEngine
         /// <summary>Destroys every object and restores time, scenes, input and audio to their first state.</summary>
         public static void Reset()
         {
-            foreach (GameObject g in objects) g.destroyed = true;
+            foreach (GameObject g in objects)
+            {
+                g.destroyed = true;
+                foreach (Component c in g.components) c.destroyed = true;
+            }
             objects.Clear();
             coroutines.Clear();
             delayedDestroys.Clear();
