@@ -44,7 +44,6 @@ namespace Yarn.Unity
 
         class AddedFunction
         {
-            public int parameterCount;
             public ReturningFunction returning;
             public Function plain;
         }
@@ -54,7 +53,6 @@ namespace Yarn.Unity
 
         // Each StartDialogue starts a new run; a run whose id is no longer runId has been replaced and does nothing more.
         int runId;
-        Coroutine running;
 
         static readonly Regex setPattern = new Regex(@"^set\s+(\$\w+)\s+to\s+(.+)$");
         static readonly Regex callPattern = new Regex(@"^(\w+)\s*\((.*)\)$");
@@ -72,16 +70,16 @@ namespace Yarn.Unity
             commandHandlers[commandName] = handler;
         }
 
-        /// <summary>Adds a function that returns a value; parameterCount -1 takes any number of arguments.</summary>
+        /// <summary>Adds a function that returns a value.</summary>
         public void AddFunction(string name, int parameterCount, ReturningFunction implementation)
         {
-            functions[name] = new AddedFunction { parameterCount = parameterCount, returning = implementation };
+            functions[name] = new AddedFunction { returning = implementation };
         }
 
-        /// <summary>Adds a function that returns nothing; parameterCount -1 takes any number of arguments.</summary>
+        /// <summary>Adds a function that returns nothing.</summary>
         public void AddFunction(string name, int parameterCount, Function implementation)
         {
-            functions[name] = new AddedFunction { parameterCount = parameterCount, plain = implementation };
+            functions[name] = new AddedFunction { plain = implementation };
         }
 
         /// <summary>
@@ -96,14 +94,11 @@ namespace Yarn.Unity
                 Debug.LogError($"DialogueRunner: no node named \"{nodeName}\"");
                 return;
             }
-            StopCoroutine(running);
-            running = null;
+            // The run that was going sees that its id is no longer runId and stops.
             int id = ++runId;
             IsDialogueRunning = true;
             CurrentNodeName = nodeName;
-            Coroutine started = StartCoroutine(RunNode(body, id));
-            // The node may already have ended, or started another one, before StartCoroutine returned.
-            if (id == runId && IsDialogueRunning) running = started;
+            StartCoroutine(RunNode(body, id));
         }
 
         /// <summary>The body lines of the node of that title (trimmed, blank lines and comments left out), or null.</summary>
@@ -157,7 +152,6 @@ namespace Yarn.Unity
             }
             IsDialogueRunning = false;
             CurrentNodeName = null;
-            running = null;
             dialogueUI.DialogueComplete();
         }
 
@@ -182,8 +176,6 @@ namespace Yarn.Unity
                 variableStorage.SetValue(set.Groups[1].Value, ParseLiteral(set.Groups[2].Value));
                 return;
             }
-            if (command.StartsWith("set ")) throw new FormatException("expected <<set $name to VALUE>>");
-
             if (TryCallFunction(command, out _)) return;
 
             string[] words = command.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -245,8 +237,6 @@ namespace Yarn.Unity
             if (!call.Success || !functions.TryGetValue(call.Groups[1].Value, out AddedFunction function)) return false;
 
             Value[] args = SplitArguments(call.Groups[2].Value).Select(ParseLiteral).ToArray();
-            if (function.parameterCount >= 0 && args.Length != function.parameterCount)
-                throw new ArgumentException($"{call.Groups[1].Value} takes {function.parameterCount} argument(s), got {args.Length}");
             if (function.returning != null)
             {
                 result = new Value(function.returning(args));
