@@ -113,7 +113,7 @@ public class QuipManager : MonoBehaviour
                     return;
 
                 case "BARRETTC":
-                    if (barrettActivated)
+                    if (barrettCarryQuipActivated)
                     {
                         return;
                     }
@@ -190,6 +190,7 @@ public class QuipManager : MonoBehaviour
         activatedQuips.Clear();
         delActivated = false;
         barrettActivated = false;
+        barrettCarryQuipActivated = false;
         quipIsOver = true;
         
         yield return new WaitForSeconds(2f);
