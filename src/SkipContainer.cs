@@ -82,8 +82,7 @@ public class SkipContainer : MonoBehaviour
     }
 
     /// <summary>
-    /// SkipRoutine is not stopped here. The cancellation flag is set instead, and the routine reads
-    /// it after its wait and exits.
+    /// The pending SkipRoutine is stopped here, so a release cancels the routine of its own press.
     /// </summary>
     public void CancelSkip()
     {
@@ -91,7 +90,7 @@ public class SkipContainer : MonoBehaviour
         {
             if (c != null)
             {
-                cancellation = true;
+                StopCoroutine(c);
                 c = null;
             }
 
@@ -119,8 +118,7 @@ public class SkipContainer : MonoBehaviour
     }
 
     /// <summary>
-    /// Cancellation is checked only after the full wait. A release still lets the wait run out
-    /// before the routine exits.
+    /// Skips once the full wait has passed, unless CancelSkip stopped the routine first.
     /// </summary>
     IEnumerator SkipRoutine()
     {
