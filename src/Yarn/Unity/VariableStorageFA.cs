@@ -9,8 +9,8 @@ using Yarn;
 namespace Yarn.Unity
 {
     /// <summary>
-    /// This Yarn variable storage mirrors five story stats into GameManager. Reads come from the
-    /// live GameManager fields, not from the stored dictionary.
+    /// This Yarn variable storage mirrors five story stats into GameManager. Reads of those come
+    /// from the live GameManager fields, and of any other variable from the stored dictionary.
     /// </summary>
     public class VariableStorageFA : VariableStorageBehaviour, IEnumerable<KeyValuePair<string, Yarn.Value>>
     {
@@ -118,8 +118,8 @@ namespace Yarn.Unity
 
         public override Value GetValue(string variableName)
         {
-            // Names match with the "$" prefix, as in SetValue. Any other name gives Value.NULL, even
-            // one held in the dictionary.
+            // Names match with the "$" prefix, as in SetValue. Any other name is read from the
+            // dictionary.
             switch (variableName)
             {
                 case "$faith":
@@ -133,6 +133,7 @@ namespace Yarn.Unity
                 case "$moralebar":
                     return new Value(GameManager.Instance.morale);
                 default:
+                    if (variables.ContainsKey(variableName)) return variables[variableName];
                     break;
             }
 
