@@ -53,28 +53,42 @@ public class BruisesGame : MonoBehaviour
 
     public void OnEnable()
     {
-        playerInput.actions["Interact"].performed += ctx =>
-        {
-            if (GameManager.Instance.hasAccessibilityBruises && ctx.interaction is HoldInteraction)
-            {
-                StartEasyBruises();
-            }
-        };
+        playerInput.actions["Interact"].performed += OnInteractPerformed;
         
-        playerInput.actions["Interact"].canceled += ctx =>
-        {
-            if (GameManager.Instance.hasAccessibilityBruises && ctx.interaction is HoldInteraction)
-            {
-                StopEasyBruises();
-            }
-        };
+        playerInput.actions["Interact"].canceled += OnInteractCanceled;
 
-        playerInput.actions["Interact"].started += ctx =>
+        playerInput.actions["Interact"].started += OnInteractStarted;
+    }
+
+    // Handlers are removed here, so they do not stack on re-enable or fire after destruction.
+    public void OnDisable()
+    {
+        playerInput.actions["Interact"].performed -= OnInteractPerformed;
+
+        playerInput.actions["Interact"].canceled -= OnInteractCanceled;
+
+        playerInput.actions["Interact"].started -= OnInteractStarted;
+    }
+
+    private void OnInteractPerformed(InputAction.CallbackContext ctx)
+    {
+        if (GameManager.Instance.hasAccessibilityBruises && ctx.interaction is HoldInteraction)
         {
-            
-            Shake();
-            
-        };
+            StartEasyBruises();
+        }
+    }
+
+    private void OnInteractCanceled(InputAction.CallbackContext ctx)
+    {
+        if (GameManager.Instance.hasAccessibilityBruises && ctx.interaction is HoldInteraction)
+        {
+            StopEasyBruises();
+        }
+    }
+
+    private void OnInteractStarted(InputAction.CallbackContext ctx)
+    {
+        Shake();
     }
 
     #region Accessibility and new input system

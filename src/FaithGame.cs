@@ -19,14 +19,20 @@ public class FaithGame : MonoBehaviour
 
     ScavengeableObject so;
     private int answered;
-    private Coroutine round;
 
     public void OnEnable()
     {
-        playerInput.actions["Interact"].started += ctx =>
-        {
-            Answer();
-        };
+        playerInput.actions["Interact"].started += OnInteractStarted;
+    }
+
+    public void OnDisable()
+    {
+        playerInput.actions["Interact"].started -= OnInteractStarted;
+    }
+
+    private void OnInteractStarted(InputAction.CallbackContext ctx)
+    {
+        Answer();
     }
 
     public void Start()
@@ -36,20 +42,13 @@ public class FaithGame : MonoBehaviour
         victory_sounds.release();
     }
 
-    /// <summary>
-    /// GameManager calls this once per canvas group, so each call starts the round over.
-    /// </summary>
     public void StartFaithGame(GameObject go)
     {
-        if (round != null)
-        {
-            StopCoroutine(round);
-        }
         currentObjectAtPlay = go;
         so = go.GetComponent<ScavengeableObject>();
         itemImage.sprite = so.minigameImage;
         itemImage.SetNativeSize();
-        round = StartCoroutine(Prompts());
+        StartCoroutine(Prompts());
     }
 
     IEnumerator Prompts()
@@ -100,7 +99,6 @@ public class FaithGame : MonoBehaviour
         currentObjectAtPlay.SendMessage("GameFinished");
         currentObjectAtPlay = null;
         so = null;
-        round = null;
 
         GameManager.Instance.ChangeGameState(GameState.Scavenging);
     }
