@@ -514,10 +514,10 @@ public class GameManager : MonoBehaviour
             // Starts the bruises skill check on the object Del is near, shows BruisesCont, stops
             // Del and keeps physics running.
             case GameState.BruisesGame:
+                bruisesGameController.StartGame(delControl.objectInProximity);
                 foreach (CanvasGroup cg in canvasGroups)
                 {
                     //we want to load up the game and its bruisesContainer while setting all others to false (atleast they should be false by default)
-                    bruisesGameController.StartGame(delControl.objectInProximity);
                     #region Scene Elements Toggle
                     if (cg.CompareTag("BruisesCont"))
                     {
@@ -546,10 +546,10 @@ public class GameManager : MonoBehaviour
             #region Faith Game
             // Same pattern as the bruises game, using the faith game and the FaithCont group.
             case GameState.FaithGame:
+                faithGameController.StartFaithGame(delControl.objectInProximity);
                 foreach (CanvasGroup cg in canvasGroups)
                 {
                     //we want to load up the game and its bruisesContainer while setting all others to false (atleast they should be false by default)
-                    faithGameController.StartFaithGame(delControl.objectInProximity);
                     #region Scene Elements Toggle
                     if (cg.CompareTag("FaithCont"))
                     {
