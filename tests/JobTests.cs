@@ -191,6 +191,9 @@ public class JobTests : GameTest
 
         Engine.Run(2.2f);
         Assert.Equal("Yeah.", gm.dialogueUI.barrettQuipPlayer.text);
+        quips.ActivateQuip("BARRETTC");
+        quips.ActivateQuip("BARRETTC");
+        Assert.Equal(new[] { quips.delQuipAnimator, quips.barrettQuipAnimator, quips.barrettCarryQuipAnimator }, quips.activatedQuips);
         Engine.Run(5.2f);
         Assert.Equal("Disappear Quip", quips.barrettQuipAnimator.lastPlayed);
         Assert.Empty(quips.activatedQuips);
@@ -308,13 +311,13 @@ public class JobTests : GameTest
     [Fact]
     public void YarnReadsAndSetsTheStats()
     {
-        GameManager gm = Scene(Node("STATS", "<<set $faith to 3>>", "Faith {$faith} and {var(\"faith\")}", "<<setvar(\"faith/5\")>>", "<<resethunger>>", "DEL: Done."));
+        GameManager gm = Scene(Node("STATS", "<<set $faith to 3>>", "<<set $place to \"home\">>", "Faith {$faith} and {var(\"faith\")} at {$place}", "<<setvar(\"faith/5\")>>", "<<resethunger>>", "DEL: Done."));
         gm.hunger = 4;
         var storage = (Yarn.Unity.VariableStorageFA)gm.dialogueRunner.variableStorage;
         storage.defaultVariables = new[] { new Yarn.Unity.VariableStorageFA.DefaultVariable { name = "bruises", value = "2", type = Yarn.Value.Type.Number } };
 
         Run(gm, "STATS");
-        Assert.Equal("Faith 3 and 3", gm.cutscenePlayer.text);
+        Assert.Equal("Faith 3 and 3 at home", gm.cutscenePlayer.text);
         Interact(gm);
         Engine.Step();
         Assert.Equal(6, gm.faith);

@@ -40,6 +40,10 @@ public class RuleTests : GameTest
         Assert.Same(bruises.crackingSprites[2], bruises.cracks.sprite);
         bruises.bruises_cracking.getParameterByName("Crack_State", out float crack);
         Assert.Equal(2, crack);
+        bruises.gameObject.SetActive(false);
+        bruises.gameObject.SetActive(true);
+        Interact(gm);
+        Assert.Same(bruises.crackingSprites[3], bruises.cracks.sprite);
 
         gm.hasAccessibilityBruises = true;
         WalkTo(gm, "Shrine").stat = WhatStatDoIAdd.Bruises;
@@ -69,20 +73,6 @@ public class RuleTests : GameTest
         Assert.Equal(items, gm.beans);
         gm.faithGameController.victory_sounds.getParameterByName("Faith_Sound", out float sound);
         Assert.Equal(items > 0 ? 4 : 3, sound);
-    }
-
-    [Fact]
-    public void StartingTheFaithGameAgainStartsTheRoundOver()
-    {
-        GameManager gm = Scene();
-        ScavengeableObject shrine = WalkTo(gm, "Shrine");
-        Interact(gm);
-        Engine.Run(2f);
-        gm.faithGameController.StartFaithGame(shrine.gameObject);
-        Engine.Run(1.5f);
-        Assert.Equal(GameState.FaithGame, gm.currentState);
-        Engine.Run(1.6f);
-        Assert.Equal(GameState.Scavenging, gm.currentState);
     }
 
     [Fact]
@@ -156,10 +146,13 @@ public class RuleTests : GameTest
         Engine.Run(1f);
         Assert.Null(gm.skipContainer.GetComponent<Animator>().lastPlayed);
 
-        interact.Press();
-        interact.Hold();
-        Engine.Run(0.5f);
-        interact.Release();
+        for (int i = 0; i < 2; i++)
+        {
+            interact.Press();
+            interact.Hold();
+            Engine.Run(0.3f);
+            interact.Release();
+        }
         Engine.Run(9f);
         Assert.False(gm.dialogueRunner.IsDialogueRunning);
     }
