@@ -22,17 +22,12 @@ public class FaithGame : MonoBehaviour
 
     public void OnEnable()
     {
-        playerInput.actions["Interact"].started += OnInteractStarted;
+        playerInput.actions["Interact"].started += Answer;
     }
 
     public void OnDisable()
     {
-        playerInput.actions["Interact"].started -= OnInteractStarted;
-    }
-
-    private void OnInteractStarted(InputAction.CallbackContext ctx)
-    {
-        Answer();
+        playerInput.actions["Interact"].started -= Answer;
     }
 
     public void Start()
@@ -64,7 +59,7 @@ public class FaithGame : MonoBehaviour
         FinishGame();
     }
 
-    private void Answer()
+    private void Answer(InputAction.CallbackContext ctx)
     {
         // Each prompt is answered once; it hides until the next one shows.
         if (GameManager.Instance.currentState == GameState.FaithGame && prompt.activeSelf)
