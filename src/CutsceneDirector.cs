@@ -56,276 +56,276 @@ public class CutsceneDirector : MonoBehaviour
                         // The direct cast throws if a clip on one of these tracks is not a control
                         // clip. Every clip on a listed track must therefore be a
                         // ControlPlayableAsset.
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
                         // FindGameObjectWithTag returns only an active object. If none carries the
                         // tag, null is stored and the clip controls nothing. If several carry it,
                         // which one is returned is not defined. All clips on the track share this
                         // single target.
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("Truck7"));
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("Truck7"));
                     }
                 }
                 if (obj.name == "Cage_Section3")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("Cage3"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("Cage3"));
                     }
                 }
                 if (obj.name == "Quip_ZealotLeader")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("Quip7"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("Quip7"));
                     }
                 }
                 if (obj.name == "Zealots_Surround")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("Zealots7"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("Zealots7"));
                     }
                 }
                 if (obj.name == "ZealotQuips_1")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ZealotQuip1"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ZealotQuip1"));
                     }
                 }
                 if (obj.name == "ZealotQuips_2")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ZealotQuip2"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ZealotQuip2"));
                     }
                 }
                 if (obj.name == "ZealotQuips_3")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ZealotQuip3"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ZealotQuip3"));
                     }
                 }
                 if (obj.name == "Zealots_Left")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ZealotsLeft"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ZealotsLeft"));
                     }
                 }
                 if (obj.name == "Zealots_Dead")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ZealotsDead"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ZealotsDead"));
                     }
                 }
                 if (obj.name == "Truck_Sputter")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("Truck6"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("Truck6"));
                     }
                 }
                 if (obj.name == "Truck_Stop")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("TruckStop6"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("TruckStop6"));
                     }
                 }
                 if (obj.name == "Gas_Canister")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("GasCanister"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("GasCanister"));
                     }
                 }
                 if (obj.name == "Leader_Turn")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ZealotTurn"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ZealotTurn"));
                     }
                 }
                 if (obj.name == "Leader_Leave")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ZealotWalkAway"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ZealotWalkAway"));
                     }
                 }
                 if (obj.name == "Zealots_Encircle")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ZealotEncircle"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ZealotEncircle"));
                     }
                 }
                 if (obj.name == "Zealots_Leave")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ZealotLeave"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ZealotLeave"));
                     }
                 }
                 if (obj.name == "Jeep_ComeIn5")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("JeepComingIn5"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("JeepComingIn5"));
                     }
                 }
                 if (obj.name == "Chuck_WalkOut")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ChuckWalk5"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ChuckWalk5"));
                     }
                 }
                 if (obj.name == "Quips1_5")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("Quips1_5"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("Quips1_5"));
                     }
                 }
                 if (obj.name == "Quips2_5")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("Quips2_5"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("Quips2_5"));
                     }
                 }
                 if (obj.name == "Quips3_5")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("Quips3_5"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("Quips3_5"));
                     }
                 }
                 if (obj.name == "Chuck_Surprise")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ChuckSurprise"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ChuckSurprise"));
                     }
                 }
                 if (obj.name == "Quips4_5")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("Quips4_5"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("Quips4_5"));
                     }
                 }
                 if (obj.name == "Engines_Rev")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("RevEngines"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("RevEngines"));
                     }
                 }
                 if (obj.name == "Bruises_Run")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("BruisesRun"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("BruisesRun"));
                     }
                 }
                 if (obj.name == "Survivors_Dead")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("Survivors_Dead"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("Survivors_Dead"));
                     }
                 }
                 if (obj.name == "FaithQuips1")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("FaithQuips1"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("FaithQuips1"));
                     }
                 }
                 if (obj.name == "FaithQuips2")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("FaithQuips2"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("FaithQuips2"));
                     }
                 }
                 if (obj.name == "SurvivorRunDel")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("SurvivorRunDel"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("SurvivorRunDel"));
                     }
                 }
                 if (obj.name == "FaithQuips3")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("FaithQuips3"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("FaithQuips3"));
                     }
                 }
                 if (obj.name == "Survivors_Leave")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("SurvivorsLeave"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("SurvivorsLeave"));
                     }
                 }
                 if (obj.name == "FleeQuips")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("FleeQuips"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("FleeQuips"));
                     }
                 }
                 if (obj.name == "EdgeCloser")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("EdgeCloser"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("EdgeCloser"));
                     }
                 }
                 if (obj.name == "TurnOff_Items")
                 {
                     foreach (TimelineClip t in obj.GetClips())
                     {
-                        ControlPlayableAsset as1 = (ControlPlayableAsset) t.asset;
-                        _playableDirector.SetReferenceValue(as1.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ItemsTurnOff"));
+                        ControlPlayableAsset controlAsset = (ControlPlayableAsset) t.asset;
+                        _playableDirector.SetReferenceValue(controlAsset.sourceGameObject.exposedName, GameObject.FindGameObjectWithTag("ItemsTurnOff"));
                     }
                 }
             }
