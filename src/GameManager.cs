@@ -780,7 +780,6 @@ public class GameManager : MonoBehaviour
                     }
                     //load and add section with additive overworld parameter
                     SceneManager.LoadScene(Enum.GetName(typeof(Sections), Sections.Section4), LoadSceneMode.Additive);
-                    Vector2 delPosition = delControl.gameObject.transform.position;
                     currentSection = Sections.Section4;
                 }
                 break;
