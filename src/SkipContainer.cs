@@ -17,8 +17,7 @@ public class SkipContainer : MonoBehaviour
         showc;
     private bool 
         interactShowing,
-        switchingScene,
-        cancellation;
+        switchingScene;
     public GameObject smokeObj;
 
 
@@ -122,15 +121,7 @@ public class SkipContainer : MonoBehaviour
     /// </summary>
     IEnumerator SkipRoutine()
     {
-        float t = transitionTime;
-
-        yield return new WaitForSeconds(t);
-
-        if (cancellation)
-        {
-            cancellation = false;
-            yield break;
-        }
+        yield return new WaitForSeconds(transitionTime);
 
         StartCoroutine(RealSkipRoutine());
         yield return null;
