@@ -20,13 +20,9 @@ public class SteamAchievementsHandler : MonoBehaviour
         // their serialized values.
         if (SteamUserStats.RequestCurrentStats())
         {
-            SteamUserStats.GetStat("BRUISES", out int b);
-            SteamUserStats.GetStat("FAITH", out int f);
-            SteamUserStats.GetStat("ITEMS", out int i);
-
-            perfectBruises = b;
-            perfectFaith = f;
-            maxItemCount = i;
+            SteamUserStats.GetStat("BRUISES", out perfectBruises);
+            SteamUserStats.GetStat("FAITH", out perfectFaith);
+            SteamUserStats.GetStat("ITEMS", out maxItemCount);
         }
     }
     
